@@ -236,8 +236,5 @@ namespace RadDragDropTest
         public DateTime datevalue { get{ return _datevalue; } set{ _datevalue = value; } }
         private string _templatevalue;
         public string templatevalue { get{ return _templatevalue; } set{ _templatevalue = value; } }
-        public DragItemClass()
-        {
-        }
     }
 }
